@@ -147,8 +147,8 @@ public class EnemyController : MonoBehaviour
             return;
 
         edi.currentHealth -= value;
-        // Strictly below zero, so a hit leaving exactly 0 health does not kill.
-        if (edi.currentHealth < 0)
+        // A hit leaving exactly 0 health kills too.
+        if (edi.currentHealth <= 0)
         {
             Die();
         }

@@ -90,8 +90,8 @@ public class EnemyManager : MonoBehaviour
 
 		// Bot groups hold between 3 and 15; wave 1 still sends 3 per group.
 		botsPerWave = Mathf.Clamp(botsPerWave, 3, 15);
-		smokerPerWave = Mathf.Clamp(botsPerWave, 0, 5);
-		smokerPerWave = Mathf.Clamp(botsPerWave, 0, 5);
+		smokerPerWave = Mathf.Clamp(smokerPerWave, 0, 5);
+		giantsPerWave = Mathf.Clamp(giantsPerWave, 0, 5);
 
 		// Each sub-wave starts after a 3-second delay in scaled time, so pause and fast speed
 		// affect it.
@@ -103,9 +103,9 @@ public class EnemyManager : MonoBehaviour
 				t += Time.deltaTime;
 			}
 
-			// The integer Random.Range excludes its upper bound, so the last entrance in the list
-			// is never picked.
-			Subwave("bot", botsPerWave, entrances[UnityEngine.Random.Range(0, entrances.Count-1)]);
+			// The integer Random.Range excludes its upper bound, so Count lets every entrance be
+			// picked.
+			Subwave("bot", botsPerWave, entrances[UnityEngine.Random.Range(0, entrances.Count)]);
 			if (smokerPerWave > 0)
 			{
 				t = 0;
@@ -114,8 +114,7 @@ public class EnemyManager : MonoBehaviour
 					yield return null;
 					t += Time.deltaTime;
 				}
-				// Smoker and giant groups use botsPerWave as their size.
-				Subwave("smoker", botsPerWave, entrances[UnityEngine.Random.Range(0, entrances.Count - 1)]);
+				Subwave("smoker", smokerPerWave, entrances[UnityEngine.Random.Range(0, entrances.Count)]);
 			}
 
 			if (giantsPerWave > 0)
@@ -126,7 +125,7 @@ public class EnemyManager : MonoBehaviour
 					yield return null;
 					t += Time.deltaTime;
 				}
-				Subwave("giant", botsPerWave, entrances[UnityEngine.Random.Range(0, entrances.Count - 1)]);
+				Subwave("giant", giantsPerWave, entrances[UnityEngine.Random.Range(0, entrances.Count)]);
 			}
 
 		}
@@ -169,9 +168,9 @@ public class EnemyManager : MonoBehaviour
 	{
 		List<Transform> entrances = new List<Transform>();
 
-		// With the integer Random.Range the last spawn point is never chosen, and one spawn point
-		// gives an empty range that always returns 0.
-		int high = spawnPos.Count - 1;
+		// The integer Random.Range excludes its upper bound, so Count lets every spawn point be
+		// chosen.
+		int high = spawnPos.Count;
 
 		for (int i = 0; i < count; i++)
 		{

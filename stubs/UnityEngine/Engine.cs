@@ -31,7 +31,8 @@ namespace UnityEngine
             Time.deltaTime = 0;
             Time.timeScale = 1;
             Input.mousePresent = true;
-            Input.leftButton = false;
+            Input.mousePosition = Vector3.zero;
+            Input.leftButton = Input.heldBefore = false;
             Input.touches = new Touch[0];
             EventSystems.EventSystem.current = null;
             SceneManagement.SceneManager.loadedScene = null;

@@ -37,11 +37,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Nothing is drawn, so playing has no effect.
+    /// </summary>
     public class ParticleSystem : Component
     {
-        public int plays;
-
-        public void Play() => plays++;
+        public void Play() { }
     }
 
     public class Sprite : Object

@@ -291,7 +291,7 @@ public class EnemyManager : MonoBehaviour
 		return targetables[nearestIdx] ;
 
 	}
-	public EnemyController GetClosetEnemyController(Vector3 pos) {
+	public EnemyController GetClosestEnemyController(Vector3 pos) {
 
 		int nearestIdx = -1;
 		float nearestDist = float.PositiveInfinity;

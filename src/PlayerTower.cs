@@ -37,7 +37,7 @@ public class PlayerTower : MonoBehaviour
             return;
         }
 
-        EnemyController target = freeTowerSpot.enemyManager.GetClosetEnemyController(transform.position);
+        EnemyController target = freeTowerSpot.enemyManager.GetClosestEnemyController(transform.position);
         if (!target)
         {
             return;

@@ -1,6 +1,6 @@
 using UnityEngine;
 ///////////////////////////////////////////////////////////////////////////////
-[CreateAssetMenuAttribute(fileName = "Move State", menuName = "GGJ/Enemies/Move State")]
+[CreateAssetMenu(fileName = "Move State", menuName = "GGJ/Enemies/Move State")]
 public class MoveState : EnemyState
 {
 	[Header("Transitions")]

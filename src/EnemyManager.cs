@@ -20,7 +20,7 @@ public class EnemyManager : MonoBehaviour
 	public GameObject giantPrefab;
 	public GameObject smokerPrefab;
 
-	Dictionary<string, Stack<EnemyController>> dic;
+	Dictionary<string, Stack<EnemyController>> pool;
 
 	[Header("Positions")]
 	public List<Transform> spawnPos;
@@ -39,7 +39,7 @@ public class EnemyManager : MonoBehaviour
 	{
 		// The pool is keyed by enemyTypeID, so prefab IDs must match the strings used by
 		// PoolEnemy.
-		dic = new Dictionary<string, Stack<EnemyController>>();
+		pool = new Dictionary<string, Stack<EnemyController>>();
 		// Cleared and refilled every frame, so anything assigned in the inspector is discarded.
 		enemyRoaster = new List<EnemyController>();
 
@@ -218,14 +218,14 @@ public class EnemyManager : MonoBehaviour
 		enemyController.isActive = false;
 		enemyController.gameObject.SetActive(false);
 		string enemyID = enemyController.enemyTypeID;
-		if (dic.ContainsKey(enemyID))
+		if (pool.ContainsKey(enemyID))
 		{
-			dic[enemyID].Push(enemyController);
+			pool[enemyID].Push(enemyController);
 		}
 		else {
 			Stack<EnemyController> st = new Stack<EnemyController>();
 			st.Push(enemyController);
-			dic.Add(enemyID, st);
+			pool.Add(enemyID, st);
 		}
 	}
 
@@ -234,9 +234,9 @@ public class EnemyManager : MonoBehaviour
 	/// so Update drives it.
 	/// </summary>
 	public EnemyController PoolEnemy(string id, Transform pos) {
-		if (dic.ContainsKey(id)  && dic[id].Count > 0)
+		if (pool.ContainsKey(id)  && pool[id].Count > 0)
 		{
-			EnemyController ec = dic[id].Pop();
+			EnemyController ec = pool[id].Pop();
 			ec.transform.position = pos.position;
 			ec.transform.rotation = pos.rotation;
 			ec.gameObject.SetActive(true);

@@ -26,7 +26,7 @@ public class MoveState : EnemyState
 
 		if (edi.willAttack) {
 			Targetable result = edi.enemyManager.GetNearestTargetable(controller.transform.position);
-			if (result.gameObject.activeSelf) {
+			if (result && result.gameObject.activeSelf) {
 				return;
 			}
 			if (edi.attackTarget && result == edi.attackTarget)

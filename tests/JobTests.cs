@@ -81,6 +81,11 @@ public class JobTests
         PlayerWall[] standing = Object.FindObjectsOfType<PlayerWall>();
         Assert.True(standing.Sum(w => w.currentLevel + 1) < 4);
         Assert.Equal(2 - standing.Length, Object.FindObjectsOfType<WallSpot>().Length);
+
+        s = new GameScene();
+        s.enemyManager.targetables = new Targetable[0];
+        s.Wait(20);
+        Assert.True(s.playerProfile.currentHealth < 20);
     }
 
     [Fact]

@@ -46,6 +46,9 @@ public class PlayerManager : MonoBehaviour
 
         // Requires a MusicManager on the same GameObject.
         GetComponent<MusicManager>().Defeat();
+
+        // Disabling stops Update from restarting the defeat track every frame.
+        enabled = false;
     }
 
     public void BackToMainMenuBtn()

@@ -287,6 +287,8 @@ public class JobTests
         s.playerProfile.currentHealth = 0;
         s.Frame();
         Assert.Equal("defeat", Playing().name);
+        s.Wait(21);
+        Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), a => a.gameObject == s.playerManager.gameObject && a.isPlaying);
     }
 
     [Fact]
